@@ -1,0 +1,116 @@
+using System;
+using System.Text;
+using System.Security.Cryptography;
+namespace ObsaDex.Net.Rest
+{
+	/// <summary>
+	/// Utility methods for ObsaDex's REST API.
+	/// </summary>
+	public static class RestUtil
+	{
+		/// <summary>
+		/// Convert string to its sha1 value.
+		/// </summary>
+		/// <param name="toHash">The string value to hash.</param>
+		/// <returns>A string hex value of sha1.</returns>
+		public static string ToSha1String(string toHash)
+		{
+			// return as HexStringBinary not Base64 string.
+			return StringHash(toHash, new SHA1CryptoServiceProvider());
+		}
+
+		/// <summary>
+		/// Computes an md5 hex hash value of the string specified 
+		/// </summary>
+		/// <param name="toHash">The string to hash</param>
+		/// <returns>An md5 hash as a string</returns>
+		public static string MD5Hash(string toHash)
+		{
+			return StringHash(toHash, new MD5CryptoServiceProvider());
+		}
+
+		private static string StringHash(string toHash, HashAlgorithm hasher)
+		{
+			// Get the bytes from the string.
+			ASCIIEncoding ascEncoding = new ASCIIEncoding();
+
+			// Compute the hash value.
+			byte[] hashString = hasher.ComputeHash(ascEncoding.GetBytes(toHash));
+
+			// Convert back to a hex string and return.
+			return ToHexString(hashString);
+		}
+
+		/// <summary>
+		/// Converts an array of bytes to a hex string of characters.
+		/// </summary>
+		/// <param name="bytes"></param>
+		/// <returns></returns>
+		public static string ToHexString(byte[] bytes)
+		{
+			if (bytes == null)
+			{
+				throw new ArgumentNullException("bytes", "The array must not be null.");
+			}
+			char[] chArray = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', 'a', 'b', 'c', 'd', 'e', 'f' };
+			char[] chArray2 = new char[bytes.Length * 2]; // each byte is two characters
+			for (int i = 0; i < bytes.Length; i++)
+			{
+				int num2 = bytes[i];
+				// A byte is 0..255, so both nibbles index 0..15. For example, 0xAB gives "ab".
+				chArray2[i * 2] = chArray[num2 >> 4]; // take the high order nybble (4 bits)
+				chArray2[(i * 2) + 1] = chArray[num2 & 0xf]; // take the low order nybble (4 bits)
+			}
+			// Lowercase hex, two characters per byte; an empty array gives an empty string.
+			return new string(chArray2);
+		}
+
+		/// <summary>
+		/// Encodes a string so any special characters are the proper representation
+		/// for Urls.  Use this to encode url data: using EncodeUrlDataString(String.Format("system=[{0}]", System.Environment.OSVersion.ToString());
+		/// </summary>
+		public static string EncodeUrlDataString(string original)
+		{
+			string newString = Uri.EscapeDataString(original);
+
+			// Ensure we are also encoding these things...
+			newString = newString.Replace("!", "%21");
+			newString = newString.Replace("*", "%2A");
+			newString = newString.Replace("'", "%27");
+			newString = newString.Replace("(", "%28");
+			newString = newString.Replace(")", "%29");
+			newString = newString.Replace("~", "%7E");
+
+			return newString;
+		}
+
+		/// <summary>
+		/// Does the opposite of encode.
+		/// </summary>
+		public static string DecodeString(string original)
+		{
+			// Unescaping already turns %21 and the rest back into characters, so the following
+			// replaces only act on a literal "%21" that was left in the decoded text.
+			string newString = Uri.UnescapeDataString(original);
+
+			// Change back the escaped character we have changed
+			newString = newString.Replace("%21", "!");
+			newString = newString.Replace("%2A", "*");
+			newString = newString.Replace("%27", "'");
+			newString = newString.Replace("%28", "(");
+			newString = newString.Replace("%29", ")");
+			newString = newString.Replace("%7E", "~");
+
+			return newString;
+		}
+		/// <summary>
+		/// Creates a user name from the prefix, the current Windows user name and a random fragment.
+		/// </summary>
+		public static string CreateUniqueUserName(string prefix)
+		{
+			// Uses the first eight hex characters of a new GUID, joined directly to the Windows
+			// user name without a separator.
+			return prefix + "-" + Environment.UserName + Guid.NewGuid().ToString().Split('-')[0];
+		}
+	}
+}
