@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Collections.Specialized;
 using ObsaDex.Net.Rest;
 using ObsaDex.Screencast.Net.Rest;
+using RestCall = ObsaDex.Screencast.Net.Rest.RestCall;
 
 #region namespace ObsaDex.Screencast.Api
 namespace ObsaDex.Screencast.Api

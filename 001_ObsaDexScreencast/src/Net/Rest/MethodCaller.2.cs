@@ -100,7 +100,7 @@ namespace ObsaDex.Screencast.Net.Rest
             using (RestCall call = new RestCall(callType, ApiUrl.UrlProvider, RestCallListener.Listener))
             {
                 // perform the rest call with parameters
-                if (PerformCall(call, ResponseType.Xml, authCode, methodName, stringParameters, binaryParameters))
+                if (PerformCall(call, ResponseType.XPath, authCode, methodName, stringParameters, binaryParameters))
                 {
                     // Hands back the XmlNode behind the navigator so callers can run
                     // SelectSingleNode on the reply; null is returned when PerformCall reports no
@@ -119,7 +119,7 @@ namespace ObsaDex.Screencast.Net.Rest
             using (RestCall call = new RestCall(callType, ApiUrl.UrlProvider, RestCallListener.Listener))
             {
                 // perform the rest call with parameters
-                if (PerformCall(call, ResponseType.Raw, authCode, methodName, stringParameters, binaryParameters))
+                if (PerformCall(call, ResponseType.RawStream, authCode, methodName, stringParameters, binaryParameters))
                 {
                     // Returns null when PerformCall reports no success.
                     stream = call.RawStream;
