@@ -1,0 +1,43 @@
+using System.Data;
+using System.Linq;
+using ObsaDex.Screencast.Api;
+using ObsaDex.Screencast.Api.Admin;
+using Xunit;
+using User = ObsaDex.Screencast.Api.User;
+
+namespace ObsaDex.Tests
+{
+	[Collection("Service")]
+	public class AccountTests
+	{
+		public AccountTests(StandIn service)
+		{
+			service.Use();
+		}
+
+		[Fact]
+		public void AccountInfoStorageCountriesLevelsAndDelete()
+		{
+			string name;
+			string authCode = StandIn.SignUp(out name);
+			User.UserInfo user = User.GetInfo(new AccountIdentifier(name, AccountIdentifier.IdentifierType.UserName), authCode);
+			Assert.Equal(name + "@example.com", user.EmailAddress);
+			Assert.Equal(Enumerations.AccountAccessLevel.User, user.AccessLevel);
+
+			Account.AccountInfo info = Account.GetInfo(user.UserId, authCode);
+			Assert.Equal(Account.PurchaseLevel.Free, info.AccountLevel);
+			Assert.Equal("US", info.CountryCode);
+			Assert.True(info.ExpireDate > System.DateTime.Now);
+			Assert.Equal(info.storage, Account.GetAllowedStorage(user.UserId, authCode));
+			Assert.Contains(Account.GetCountryList(authCode), c => c.Code == "US" && c.Name == "United States");
+
+			DataRow level = Assert.Single(Account.GetAccountLevelDetails("Free").Tables[0].Rows.Cast<DataRow>());
+			Assert.Equal(info.storage.ToString(), level["storage"]);
+			Assert.True(Account.SignupForTipsAndTricks(name + "@example.com"));
+			Assert.Equal(0, Log.GetUserDiskUsage(user.UserId, authCode));
+
+			Assert.True(ObsaDex.Screencast.Api.Admin.User.Delete(user.UserId, authCode));
+			Assert.Equal(User.UserStatus.Unknown, User.GetStatus(name));
+		}
+	}
+}
