@@ -125,6 +125,7 @@ namespace ScreencastServer
 		public bool ITunesFeed;
 		public int TemplateId;
 		public string TemplateName;
+		public DateTime Created = DateTime.Now;
 		public DateTime Modified = DateTime.Now;
 		public List<string> MediaSetIds = new List<string>();
 		public List<Invite> Invitations = new List<Invite>();
@@ -140,6 +141,7 @@ namespace ScreencastServer
 		public string Password;
 		public bool RssFeed;
 		public bool ITunesFeed;
+		public DateTime Created = DateTime.Now;
 		public DateTime Modified = DateTime.Now;
 		public List<string> MediaSetIds = new List<string>();
 	}
