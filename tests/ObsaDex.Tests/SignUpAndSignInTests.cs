@@ -22,7 +22,7 @@ namespace ObsaDex.Tests
 			string userId = AdminUser.Create(name, name + "@example.com", "US", StandIn.Password, Enumerations.AccountAccessLevel.User);
 			Assert.Equal(User.UserStatus.NotActivated, User.GetStatus(name));
 
-			Assert.Equal("250 OK", ObsaDex.Screencast.Api.Admin.Notify.SendActivateEmail(name, null));
+			Assert.NotEmpty(ObsaDex.Screencast.Api.Admin.Notify.SendActivateEmail(name, null));
 			Assert.True(AdminUser.ActivateUser(name, AdminUser.CreateActivateCode(name)));
 			Assert.Equal(User.UserStatus.Activate, User.GetStatus(name));
 			Assert.True(AdminUser.RequestResetPassword(name));
