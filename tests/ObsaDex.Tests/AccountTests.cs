@@ -39,5 +39,17 @@ namespace ObsaDex.Tests
 			Assert.True(ObsaDex.Screencast.Api.Admin.User.Delete(user.UserId, authCode));
 			Assert.Equal(User.UserStatus.Unknown, User.GetStatus(name));
 		}
+
+		[Fact]
+		public void SearchRecordsReadTheirAccessLevelElement()
+		{
+			System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
+			xml.LoadXml("<rsp><totalResults>2</totalResults>"
+				+ "<searchResult><userGuid>1</userGuid><userName>ann</userName><userEmail>ann@example.com</userEmail><accessLevel>Admin</accessLevel></searchResult>"
+				+ "<searchResult><userGuid>2</userGuid><userName>bob</userName><userEmail>bob@example.com</userEmail></searchResult></rsp>");
+			User.SearchResult result = new User.SearchResult();
+			result.FromXml(xml.DocumentElement);
+			Assert.Equal(new[] { Enumerations.AccountAccessLevel.Admin, Enumerations.AccountAccessLevel.Anonymous }, result.Records.Select(r => r.AccountLevel));
+		}
 	}
 }

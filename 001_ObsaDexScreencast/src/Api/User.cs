@@ -147,9 +147,12 @@ namespace ObsaDex.Screencast.Api
 				_userId = MethodCaller.ParseXmlReturnString(xmlNode, "userGuid");
 				_userName = MethodCaller.ParseXmlReturnString(xmlNode, "userName");
 				_userEmail = MethodCaller.ParseXmlReturnString(xmlNode, "userEmail");
-				// Reads the access level from the record node's own text, not from a child
-				// element, so any text that is not "Admin" or "Anonymous" yields User.
-				_accountLevel = Enumerations.AccountAccessLevelFromXml(xmlNode);
+				// The access level keeps its Anonymous default when "accessLevel" is absent.
+				XmlNode access = xmlNode.SelectSingleNode("accessLevel");
+				if (access != null)
+				{
+					_accountLevel = Enumerations.AccountAccessLevelFromXml(access);
+				}
 			}
 		}
 

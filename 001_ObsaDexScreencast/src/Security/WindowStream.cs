@@ -119,7 +119,7 @@ namespace ObsaDex.Screencast.Security
                 case SeekOrigin.Current:
                     if (offset + _windowIndex < 0)
                         potentialPosition = 0;
-                    else if (offset + _windowIndex > _windowLength)
+                    else if (offset + _windowIndex >= _windowLength)
                         potentialPosition = _windowLength - 1;
                     else
                         potentialPosition = offset + _windowIndex;
@@ -163,9 +163,8 @@ namespace ObsaDex.Screencast.Security
 
         public override int ReadByte()
         {
-            // Reads the inner stream directly, bypassing the window bounds, the index and
-            // DataRead.
-            return _stream.ReadByte();
+            // Goes through Read, so the window bounds, the index and DataRead hold.
+            return base.ReadByte();
         }
 
         public override void WriteByte(byte value)
