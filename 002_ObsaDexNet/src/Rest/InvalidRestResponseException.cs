@@ -36,7 +36,7 @@ namespace ObsaDex.Net.Rest
 		/// </summary>
 		/// <param name="message">Describes the reason for the exception.</param>
 		/// <param name="innerException">An exception that precipitated this exception.</param>
-		public InvalidRestResponseException ( string message, Exception innerException ) : base ( message, innerException ) { }
+		public InvalidRestResponseException ( string message, Exception innerException ) : base ( message, innerException ) { _message = message; }
 
 		/// <summary>
 		/// Constructs an instance of this class.

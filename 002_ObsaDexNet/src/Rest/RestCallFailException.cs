@@ -54,7 +54,7 @@ namespace ObsaDex.Net.Rest
 		/// </summary>
 		/// <param name="message">A message to describe the exception.</param>
 		/// <param name="innerException">An exception that precipitated this exception.</param>
-		public RestCallFailException(string message, System.Exception innerException) : base(message, innerException) { }
+		public RestCallFailException(string message, System.Exception innerException) : base(message, innerException) { _message = message; }
 
 		/// <summary>
 		/// Constructs an instance of this class.
@@ -99,9 +99,8 @@ namespace ObsaDex.Net.Rest
 			// Reset the property value using the SerializationInfo.
 			if (info != null)
 			{
-				// Read as Int16 although written as an int; a stored code outside the Int16 range
-				// makes deserialization throw.
-				_code = info.GetInt16("_code");
+				// Read as the int that GetObjectData writes.
+				_code = info.GetInt32("_code");
 				_message = info.GetString("_message");
 			}
 		}

@@ -34,8 +34,12 @@ namespace ObsaDex.Net.Rest
 			// Get the bytes from the string.
 			ASCIIEncoding ascEncoding = new ASCIIEncoding();
 
-			// Compute the hash value.
-			byte[] hashString = hasher.ComputeHash(ascEncoding.GetBytes(toHash));
+			// Compute the hash value, then release the provider.
+			byte[] hashString;
+			using (hasher)
+			{
+				hashString = hasher.ComputeHash(ascEncoding.GetBytes(toHash));
+			}
 
 			// Convert back to a hex string and return.
 			return ToHexString(hashString);
@@ -89,9 +93,9 @@ namespace ObsaDex.Net.Rest
 		/// </summary>
 		public static string DecodeString(string original)
 		{
-			// Unescaping already turns %21 and the rest back into characters, so the following
-			// replaces only act on a literal "%21" that was left in the decoded text.
-			string newString = Uri.UnescapeDataString(original);
+			// The replaces act on the encoded text, before unescaping, so a literal "%21" in the
+			// original text comes back unchanged.
+			string newString = original;
 
 			// Change back the escaped character we have changed
 			newString = newString.Replace("%21", "!");
@@ -101,7 +105,7 @@ namespace ObsaDex.Net.Rest
 			newString = newString.Replace("%29", ")");
 			newString = newString.Replace("%7E", "~");
 
-			return newString;
+			return Uri.UnescapeDataString(newString);
 		}
 		/// <summary>
 		/// Creates a user name from the prefix, the current Windows user name and a random fragment.
