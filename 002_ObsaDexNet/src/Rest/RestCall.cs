@@ -293,167 +293,167 @@ namespace ObsaDex.Net.Rest
 				Parameters.Remove("authCode");
 			}
 
-			if (CallType == RestCallType.Get)
+			try
 			{
-				string callValues = "?";
-
-				foreach (string key in _parameters.AllKeys)
+				if (CallType == RestCallType.Get)
 				{
-					// Only values are encoded, keys are not; this leaves a trailing "&", and with
-					// no parameters the URL ends in a bare "?". For a key with several values, the
-					// indexer joins them with commas.
-					callValues +=
-						key
-						+ "=" +
-						RestUtil.EncodeUrlDataString(_parameters[key])
-						+ "&";
-				}
+					string callValues = "?";
 
-				Uri theCall = new Uri(winnetUrl + callValues);
-				// build up web request.
-				// do the call.
-				httpRequest = WebRequest.Create(theCall) as HttpWebRequest;
-
-				if (winnetUrl.Scheme.ToLower() == "https")
-				{
-					// The handler is added to a process-wide static on every HTTPS call and never
-					// removed, so handlers pile up and affect all requests in the process.
-					ServicePointManager.ServerCertificateValidationCallback
-						+= new System.Net.Security.RemoteCertificateValidationCallback(( sender, certificate, chain, sslPolicyErrors ) =>{ 
-					bool isValid = false;
-
-					// Accept only certificates that pass the standard validation.
-					isValid = sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
-
-					return isValid;});
-				}
-
-				if (!String.IsNullOrEmpty(bearerToken))
-				{
-					httpRequest.Headers.Add("Authorization", string.Format("Bearer {0}", bearerToken));
-				}
-			}
-			else
-			{
-				// Create multi-part HTTP request
-				// Generate post string
-				string postBoundary = "REST_MIME_" + System.DateTime.Now.ToString("yyyyMMddhhmmss");
-
-				// Add the parameters for the Post inside the envelope
-				StringBuilder requestString = new StringBuilder();
-
-				// Add them to the part
-				foreach (string key in _parameters.AllKeys)
-				{
-					// A "fileData" string parameter is skipped, so it cannot collide with the file
-					// part built from StreamParameters.
-					if (key != "fileData")
+					foreach (string key in _parameters.AllKeys)
 					{
-						requestString.Append("--" + postBoundary + "\r\n");
-						requestString.Append("Content-Disposition: form-data; name=\"" + key + "\"\r\n");
-						requestString.Append("\r\n");
-						requestString.Append(_parameters[key] + "\r\n");
+						// Only values are encoded, keys are not; this leaves a trailing "&", and with
+						// no parameters the URL ends in a bare "?". For a key with several values, the
+						// indexer joins them with commas.
+						callValues +=
+							key
+							+ "=" +
+							RestUtil.EncodeUrlDataString(_parameters[key])
+							+ "&";
 					}
-				}
 
-				// Need to worry about the file chunk
-				UTF8Encoding utf8 = new UTF8Encoding();
-				byte[] readBuf = new byte[0];
-				byte[] trailerBuf = null;
-				if (_streamParameters.ContainsKey("fileData") && _streamParameters["fileData"] != null)
-				{
-					// APPEND
-					requestString.Append("--" + postBoundary + "\r\n");
-					requestString.Append("Content-Disposition: form-data; name=\"fileData\"; filename=\"fileData\"\r\n");
-					requestString.Append("Content-Type: application/octet-stream\r\n");
-					requestString.Append("\r\n");
+					Uri theCall = new Uri(winnetUrl + callValues);
+					// build up web request.
+					// do the call.
+					httpRequest = WebRequest.Create(theCall) as HttpWebRequest;
 
-					System.IO.Stream st = _streamParameters["fileData"];
-					// dataLength and offset select one chunk of the stream; without them, the
-					// whole stream from position 0 is sent. Both are parsed with Int32.Parse and
-					// throw on bad text.
-					int length = _parameters["dataLength"] != null ? Int32.Parse(_parameters["dataLength"]) : (int)st.Length;
-					int offset = _parameters["offset"] != null ? Int32.Parse(_parameters["offset"]) : 0;
-					readBuf = new byte[(int)length];
-					st.Seek(offset, SeekOrigin.Begin);
-					// A single Read call may return fewer bytes than asked; any unread tail of
-					// readBuf stays zero and is still sent.
-					st.Read(readBuf, 0, (int)length);
+					if (winnetUrl.Scheme.ToLower() == "https")
+					{
+						// The handler is added to a process-wide static on every HTTPS call and never
+						// removed, so handlers pile up and affect all requests in the process.
+						ServicePointManager.ServerCertificateValidationCallback
+							+= new System.Net.Security.RemoteCertificateValidationCallback(( sender, certificate, chain, sslPolicyErrors ) =>{ 
+						bool isValid = false;
 
-					// With a file part, the CRLF that ends the binary data comes before the
-					// closing boundary; without one, the last text part already ends in CRLF.
-					trailerBuf = utf8.GetBytes("\r\n--" + postBoundary + "--\r\n");
+						// Accept only certificates that pass the standard validation.
+						isValid = sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
+
+						return isValid;});
+					}
+
+					if (!String.IsNullOrEmpty(bearerToken))
+					{
+						httpRequest.Headers.Add("Authorization", string.Format("Bearer {0}", bearerToken));
+					}
 				}
 				else
 				{
-					trailerBuf = utf8.GetBytes("--" + postBoundary + "--\r\n");
-				}
+					// Create multi-part HTTP request
+					// Generate post string
+					string postBoundary = "REST_MIME_" + System.DateTime.Now.ToString("yyyyMMddhhmmss");
 
-				// Build the body buffer
-				byte[] varBuf = utf8.GetBytes(requestString.ToString());
-				byte[] bodyBuf = new byte[varBuf.Length + readBuf.Length + trailerBuf.Length];
+					// Add the parameters for the Post inside the envelope
+					StringBuilder requestString = new StringBuilder();
 
-				System.Buffer.BlockCopy(varBuf, 0, bodyBuf, 0, varBuf.Length);
-				System.Buffer.BlockCopy(readBuf, 0, bodyBuf, varBuf.Length, readBuf.Length);
-				System.Buffer.BlockCopy(trailerBuf, 0, bodyBuf, varBuf.Length + readBuf.Length, trailerBuf.Length);
-
-				// Create the request
-				httpRequest = WebRequest.Create(winnetUrl) as HttpWebRequest;
-
-				if (winnetUrl.Scheme.ToLower() == "https")
-				{
-					ServicePointManager.ServerCertificateValidationCallback
-						+= new System.Net.Security.RemoteCertificateValidationCallback(( sender, certificate, chain, sslPolicyErrors ) =>{ 
-					bool isValid = false;
-
-					// Accept only certificates that pass the standard validation.
-					isValid = sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
-
-					return isValid;});
-				}
-
-				httpRequest.UserAgent = "Mozilla/4.0 FlickrNet API (compatible; MSIE 6.0; Windows NT 5.1)";
-				httpRequest.Method = "POST";
-				httpRequest.Referer = "http://www.obsadex.example";
-				httpRequest.KeepAlive = false;
-				// The value is in milliseconds, 10,000,000 ms, which is about 2.8 hours.
-				httpRequest.Timeout = 10000000;
-				httpRequest.ContentType = "multipart/form-data; boundary=\"" + postBoundary + "\"";
-				httpRequest.ContentLength = bodyBuf.Length;
-
-				if (!String.IsNullOrEmpty(bearerToken))
-				{
-					httpRequest.Headers.Add("Authorization", string.Format("Bearer {0}", bearerToken));
-				}
-
-				// Request stream
-				using (Stream rs = httpRequest.GetRequestStream())
-				{
-					// In the next few lines, we are attempting to break up the bodyBuf buffer into much smaller
-					// chunks, so that notifications can be properly updated.  The negative side effect of this
-					// is a potential dramatic increase in transfer time.  An alternative might be just to have a
-					// timer update the notifications.
-					int step = Math.Max ( bodyBuf.Length / 100, 51200 );
-					int cnt = 0;
-					int length = 0;
-					while (cnt < bodyBuf.Length)
+					// Add them to the part
+					foreach (string key in _parameters.AllKeys)
 					{
-						int chunkLength = Math.Min(step, (bodyBuf.Length - cnt));
-						length += chunkLength;
-						rs.Write(bodyBuf, cnt, chunkLength);
+						// A "fileData" string parameter is skipped, so it cannot collide with the file
+						// part built from StreamParameters.
+						if (key != "fileData")
+						{
+							requestString.Append("--" + postBoundary + "\r\n");
+							requestString.Append("Content-Disposition: form-data; name=\"" + key + "\"\r\n");
+							requestString.Append("\r\n");
+							requestString.Append(_parameters[key] + "\r\n");
+						}
+					}
 
-						if (RestListener != null)
-							RestListener.Notify(RestCallEvent.Data, chunkLength);
+					// Need to worry about the file chunk
+					UTF8Encoding utf8 = new UTF8Encoding();
+					byte[] readBuf = new byte[0];
+					byte[] trailerBuf = null;
+					if (_streamParameters.ContainsKey("fileData") && _streamParameters["fileData"] != null)
+					{
+						// APPEND
+						requestString.Append("--" + postBoundary + "\r\n");
+						requestString.Append("Content-Disposition: form-data; name=\"fileData\"; filename=\"fileData\"\r\n");
+						requestString.Append("Content-Type: application/octet-stream\r\n");
+						requestString.Append("\r\n");
 
-						// Adding step rather than chunkLength only overshoots on the last chunk,
-						// and that ends the loop.
-						cnt += step;
+						System.IO.Stream st = _streamParameters["fileData"];
+						// dataLength and offset select one chunk of the stream; without dataLength, the
+						// rest of the stream from offset (0 when absent) is sent. Both are parsed with
+						// Int32.Parse and throw on bad text.
+						int offset = _parameters["offset"] != null ? Int32.Parse(_parameters["offset"]) : 0;
+						int length = _parameters["dataLength"] != null ? Int32.Parse(_parameters["dataLength"]) : (int)st.Length - offset;
+						readBuf = new byte[(int)length];
+						st.Seek(offset, SeekOrigin.Begin);
+						// Reads until the chunk is full; a stream that ends first throws
+						// EndOfStreamException rather than sending a zero-filled tail.
+						st.ReadExactly(readBuf, 0, (int)length);
+
+						// With a file part, the CRLF that ends the binary data comes before the
+						// closing boundary; without one, the last text part already ends in CRLF.
+						trailerBuf = utf8.GetBytes("\r\n--" + postBoundary + "--\r\n");
+					}
+					else
+					{
+						trailerBuf = utf8.GetBytes("--" + postBoundary + "--\r\n");
+					}
+
+					// Build the body buffer
+					byte[] varBuf = utf8.GetBytes(requestString.ToString());
+					byte[] bodyBuf = new byte[varBuf.Length + readBuf.Length + trailerBuf.Length];
+
+					System.Buffer.BlockCopy(varBuf, 0, bodyBuf, 0, varBuf.Length);
+					System.Buffer.BlockCopy(readBuf, 0, bodyBuf, varBuf.Length, readBuf.Length);
+					System.Buffer.BlockCopy(trailerBuf, 0, bodyBuf, varBuf.Length + readBuf.Length, trailerBuf.Length);
+
+					// Create the request
+					httpRequest = WebRequest.Create(winnetUrl) as HttpWebRequest;
+
+					if (winnetUrl.Scheme.ToLower() == "https")
+					{
+						ServicePointManager.ServerCertificateValidationCallback
+							+= new System.Net.Security.RemoteCertificateValidationCallback(( sender, certificate, chain, sslPolicyErrors ) =>{ 
+						bool isValid = false;
+
+						// Accept only certificates that pass the standard validation.
+						isValid = sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
+
+						return isValid;});
+					}
+
+					httpRequest.UserAgent = "Mozilla/4.0 FlickrNet API (compatible; MSIE 6.0; Windows NT 5.1)";
+					httpRequest.Method = "POST";
+					httpRequest.Referer = "http://www.obsadex.example";
+					httpRequest.KeepAlive = false;
+					// The value is in milliseconds, 10,000,000 ms, which is about 2.8 hours.
+					httpRequest.Timeout = 10000000;
+					httpRequest.ContentType = "multipart/form-data; boundary=\"" + postBoundary + "\"";
+					httpRequest.ContentLength = bodyBuf.Length;
+
+					if (!String.IsNullOrEmpty(bearerToken))
+					{
+						httpRequest.Headers.Add("Authorization", string.Format("Bearer {0}", bearerToken));
+					}
+
+					// Request stream
+					using (Stream rs = httpRequest.GetRequestStream())
+					{
+						// In the next few lines, we are attempting to break up the bodyBuf buffer into much smaller
+						// chunks, so that notifications can be properly updated.  The negative side effect of this
+						// is a potential dramatic increase in transfer time.  An alternative might be just to have a
+						// timer update the notifications.
+						int step = Math.Max ( bodyBuf.Length / 100, 51200 );
+						int cnt = 0;
+						int length = 0;
+						while (cnt < bodyBuf.Length)
+						{
+							int chunkLength = Math.Min(step, (bodyBuf.Length - cnt));
+							length += chunkLength;
+							rs.Write(bodyBuf, cnt, chunkLength);
+
+							if (RestListener != null)
+								RestListener.Notify(RestCallEvent.Data, chunkLength);
+
+							// Adding step rather than chunkLength only overshoots on the last chunk,
+							// and that ends the loop.
+							cnt += step;
+						}
 					}
 				}
-			}
 
-			try
-			{
 				// Fire off the request.
 				HttpWebResponse webResponse = httpRequest.GetResponse () as HttpWebResponse ;
 
@@ -479,7 +479,12 @@ namespace ObsaDex.Net.Rest
 						// Give us back a response.
 						// get the xml response;
 						var doc = new XmlDocument();
-						doc.Load(new XmlTextReader(new StreamReader(webResponse.GetResponseStream())));
+						// The response, its stream and the reader are closed once the XML is loaded.
+						using (webResponse)
+						using (XmlTextReader reader = new XmlTextReader(new StreamReader(webResponse.GetResponseStream())))
+						{
+							doc.Load(reader);
+						}
 						_theReponseDoc = doc;
 
 						// Parse the status so we can determine
