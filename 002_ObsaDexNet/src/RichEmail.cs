@@ -261,10 +261,10 @@ namespace ObsaDex.Net
         private void Initialize(string smtpServer, int port, string userName, string password, bool useSSL)
         {
             // Find out if there's a port number in the URL too.
-            Regex r = new Regex(@"^(([a-z]|[A-Z]|[0-9]|[\.])+)(:{1}(\d+))$", RegexOptions.IgnoreCase);
-            // Matches only hosts made of letters, digits and dots followed by ":digits", so
-            // "host:8025" gives host "host" and port 8025. A host with a hyphen or underscore does
-            // not match and the whole string, port included, is kept as the host.
+            Regex r = new Regex(@"^(([a-z]|[A-Z]|[0-9]|[\.\-])+)(:{1}(\d+))$", RegexOptions.IgnoreCase);
+            // Matches only hosts made of letters, digits, dots and hyphens followed by ":digits",
+            // so "mail-host:8025" gives host "mail-host" and port 8025. A host with an underscore
+            // does not match and the whole string, port included, is kept as the host.
             var urlMatch = r.Match(smtpServer);
             if (urlMatch.Success)
             {
@@ -395,8 +395,8 @@ namespace ObsaDex.Net
                     message.Attachments.Add(a);
                 }
 
-                // The plain view is always added, even when Body was never set and is null.
-                AlternateView plainView = AlternateView.CreateAlternateViewFromString(Body, null, "text/plain");
+                // The plain view is always added; it is empty when Body was never set.
+                AlternateView plainView = AlternateView.CreateAlternateViewFromString(Body ?? string.Empty, null, "text/plain");
                 message.AlternateViews.Add(plainView);
 
                 // The HTML view and linked resources are added only when HtmlBody is non-empty;
@@ -420,8 +420,8 @@ namespace ObsaDex.Net
                     throw new ArgumentException(string.Format("The SMTP server is invalid: {0}", SmtpServer));
                 }
 
-                // Setup the client.
-                var client = new SmtpClient(SmtpServer, Port);
+                // Setup the client; it is disposed once the message is sent.
+                using var client = new SmtpClient(SmtpServer, Port);
                 // Credentials and EnableSsl are set only when a user name exists, so UseSSL has no
                 // effect for anonymous sending.
                 if (!string.IsNullOrEmpty(Username))

@@ -44,6 +44,23 @@ namespace ObsaDex.Tests
 		}
 
 		[Fact]
+		public void SendWithOnlyAnHtmlBodyToAHyphenatedHost()
+		{
+			using RichEmail hyphenated = new RichEmail("mail-server.example.com:2525");
+			Assert.Equal("mail-server.example.com", hyphenated.SmtpServer);
+			Assert.Equal(2525, hyphenated.Port);
+
+			using SimpleSmtpServer server = SimpleSmtpServer.Start();
+			using RichEmail email = new RichEmail("localhost:" + server.Configuration.Port);
+			email.From = new RichMailAddress("sender@example.com");
+			email.To = new RichMailAddress("receiver@example.com");
+			email.HtmlBody = "<p>html only</p>";
+			email.Send();
+
+			Assert.Contains("html only", Assert.Single(server.ReceivedEmail).Data);
+		}
+
+		[Fact]
 		public void InvalidOrMissingRecipientIsRejected()
 		{
 			using RichEmail email = new RichEmail("localhost", 25);
