@@ -73,7 +73,7 @@ namespace ObsaDex.Net.Rest
 
 		private System.IO.Stream _rawStream = null;
 		private RestResponseStatus _responseStatus = null;
-		private IXPathNavigable _theReponseDoc = null;
+		private IXPathNavigable _responseDoc = null;
 		private RestCallType _callType = RestCallType.Get;
 
 		private Dictionary<string, System.IO.Stream> _streamParameters = new Dictionary<string, System.IO.Stream>();
@@ -107,7 +107,7 @@ namespace ObsaDex.Net.Rest
 	        {
 	            // Throws NullReferenceException if no XML reply has been loaded yet, for example
 	            // before a call or after a RawStream call.
-	            return _theReponseDoc.CreateNavigator().SelectSingleNode("//rsp");
+	            return _responseDoc.CreateNavigator().SelectSingleNode("//rsp");
 	        }
 	    }
 
@@ -116,7 +116,7 @@ namespace ObsaDex.Net.Rest
 		/// </summary>
 		public virtual IXPathNavigable ResponseDoc
 		{
-			get { return _theReponseDoc; }
+			get { return _responseDoc; }
 		}
 		#endregion
 
@@ -130,7 +130,7 @@ namespace ObsaDex.Net.Rest
 		{
 			bool result = false;
 
-			if (_theReponseDoc != null)
+			if (_responseDoc != null)
 			{
 				// Make sure the rsp status is 'ok'.
 				if (GetAttributeValue("rsp", "stat") == "ok")
@@ -147,12 +147,12 @@ namespace ObsaDex.Net.Rest
 		public string GetValue(string key)
 		{
 			string val = string.Empty;
-			if (_theReponseDoc != null)
+			if (_responseDoc != null)
 			{
 				// The key is pasted into an XPath expression as is, so it must be a valid element
 				// name. Only the first match in document order is returned; no match gives an
 				// empty string.
-				XPathNavigator xElem = _theReponseDoc.CreateNavigator().SelectSingleNode(".//" + key);
+				XPathNavigator xElem = _responseDoc.CreateNavigator().SelectSingleNode(".//" + key);
 				if (xElem != null)
 				{
 					val = xElem.Value;
@@ -170,9 +170,9 @@ namespace ObsaDex.Net.Rest
 		public string GetAttributeValue(string key, string attr)
 		{
 			string val = string.Empty;
-			if (_theReponseDoc != null)
+			if (_responseDoc != null)
 			{
-				XPathNavigator xElem = _theReponseDoc.CreateNavigator().SelectSingleNode(".//" + key);
+				XPathNavigator xElem = _responseDoc.CreateNavigator().SelectSingleNode(".//" + key);
 				if (xElem != null)
 				{
 					// A missing attribute gives an empty string, not null.
@@ -190,9 +190,9 @@ namespace ObsaDex.Net.Rest
 		public List<string> GetValueList(string key)
 		{
 			List<string> resultArray = new List<string>();
-			if (_theReponseDoc != null)
+			if (_responseDoc != null)
 			{
-				XPathNodeIterator xNIter = _theReponseDoc.CreateNavigator().Select(".//" + key);
+				XPathNodeIterator xNIter = _responseDoc.CreateNavigator().Select(".//" + key);
 				while (xNIter.MoveNext())
 				{
 					resultArray.Add(xNIter.Current.Value);
@@ -270,7 +270,7 @@ namespace ObsaDex.Net.Rest
 			if (_urlProvider == null)
 				throw new ArgumentNullException("responseType", "No URL provider was set.");
 
-			Uri winnetUrl = _urlProvider.ProvideUrl();
+			Uri serviceUrl = _urlProvider.ProvideUrl();
 
 			// Notify the status listeners we're starting the transfer
 			// Do this as the first step of the process.
@@ -311,23 +311,19 @@ namespace ObsaDex.Net.Rest
 							+ "&";
 					}
 
-					Uri theCall = new Uri(winnetUrl + callValues);
+					Uri theCall = new Uri(serviceUrl + callValues);
 					// build up web request.
 					// do the call.
 					httpRequest = WebRequest.Create(theCall) as HttpWebRequest;
 
-					if (winnetUrl.Scheme.ToLower() == "https")
+					if (serviceUrl.Scheme.ToLower() == "https")
 					{
 						// The handler is added to a process-wide static on every HTTPS call and never
 						// removed, so handlers pile up and affect all requests in the process.
 						ServicePointManager.ServerCertificateValidationCallback
-							+= new System.Net.Security.RemoteCertificateValidationCallback(( sender, certificate, chain, sslPolicyErrors ) =>{ 
-						bool isValid = false;
-
-						// Accept only certificates that pass the standard validation.
-						isValid = sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
-
-						return isValid;});
+							+= new System.Net.Security.RemoteCertificateValidationCallback(( sender, certificate, chain, sslPolicyErrors ) =>
+							// Accept only certificates that pass the standard validation.
+							sslPolicyErrors == System.Net.Security.SslPolicyErrors.None);
 					}
 
 					if (!String.IsNullOrEmpty(bearerToken))
@@ -376,11 +372,11 @@ namespace ObsaDex.Net.Rest
 						// Int32.Parse and throw on bad text.
 						int offset = _parameters["offset"] != null ? Int32.Parse(_parameters["offset"]) : 0;
 						int length = _parameters["dataLength"] != null ? Int32.Parse(_parameters["dataLength"]) : (int)st.Length - offset;
-						readBuf = new byte[(int)length];
+						readBuf = new byte[length];
 						st.Seek(offset, SeekOrigin.Begin);
 						// Reads until the chunk is full; a stream that ends first throws
 						// EndOfStreamException rather than sending a zero-filled tail.
-						st.ReadExactly(readBuf, 0, (int)length);
+						st.ReadExactly(readBuf, 0, length);
 
 						// With a file part, the CRLF that ends the binary data comes before the
 						// closing boundary; without one, the last text part already ends in CRLF.
@@ -400,18 +396,14 @@ namespace ObsaDex.Net.Rest
 					System.Buffer.BlockCopy(trailerBuf, 0, bodyBuf, varBuf.Length + readBuf.Length, trailerBuf.Length);
 
 					// Create the request
-					httpRequest = WebRequest.Create(winnetUrl) as HttpWebRequest;
+					httpRequest = WebRequest.Create(serviceUrl) as HttpWebRequest;
 
-					if (winnetUrl.Scheme.ToLower() == "https")
+					if (serviceUrl.Scheme.ToLower() == "https")
 					{
 						ServicePointManager.ServerCertificateValidationCallback
-							+= new System.Net.Security.RemoteCertificateValidationCallback(( sender, certificate, chain, sslPolicyErrors ) =>{ 
-						bool isValid = false;
-
-						// Accept only certificates that pass the standard validation.
-						isValid = sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
-
-						return isValid;});
+							+= new System.Net.Security.RemoteCertificateValidationCallback(( sender, certificate, chain, sslPolicyErrors ) =>
+							// Accept only certificates that pass the standard validation.
+							sslPolicyErrors == System.Net.Security.SslPolicyErrors.None);
 					}
 
 					httpRequest.UserAgent = "Mozilla/4.0 FlickrNet API (compatible; MSIE 6.0; Windows NT 5.1)";
@@ -437,11 +429,9 @@ namespace ObsaDex.Net.Rest
 						// timer update the notifications.
 						int step = Math.Max ( bodyBuf.Length / 100, 51200 );
 						int cnt = 0;
-						int length = 0;
 						while (cnt < bodyBuf.Length)
 						{
 							int chunkLength = Math.Min(step, (bodyBuf.Length - cnt));
-							length += chunkLength;
 							rs.Write(bodyBuf, cnt, chunkLength);
 
 							if (RestListener != null)
@@ -485,11 +475,11 @@ namespace ObsaDex.Net.Rest
 						{
 							doc.Load(reader);
 						}
-						_theReponseDoc = doc;
+						_responseDoc = doc;
 
 						// Parse the status so we can determine
 						// whether the call ended in failure.
-						_responseStatus = new RestResponseStatus(_theReponseDoc);
+						_responseStatus = new RestResponseStatus(_responseDoc);
 
 						if (_responseStatus.Status == ResponseStatus.Fail)
 						{

@@ -94,8 +94,7 @@ namespace ObsaDex.Net.Rest
 					// A missing code attribute gives an empty string, and Convert.ToInt32 then
 					// throws FormatException, which is not caught and escapes unwrapped.
 					_code = Convert.ToInt32( codeAttr );
-					string messageAttr = xPathNavigator.GetAttribute( "msg", xPathNavigator.NamespaceURI );
-					_message = messageAttr;
+					_message = xPathNavigator.GetAttribute( "msg", xPathNavigator.NamespaceURI );
 				}
 			}
 			catch (NullReferenceException)

@@ -56,17 +56,17 @@ namespace ObsaDex.Net.Rest
 			{
 				throw new ArgumentNullException("bytes", "The array must not be null.");
 			}
-			char[] chArray = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', 'a', 'b', 'c', 'd', 'e', 'f' };
-			char[] chArray2 = new char[bytes.Length * 2]; // each byte is two characters
+			char[] hexDigits = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', 'a', 'b', 'c', 'd', 'e', 'f' };
+			char[] hexChars = new char[bytes.Length * 2]; // each byte is two characters
 			for (int i = 0; i < bytes.Length; i++)
 			{
-				int num2 = bytes[i];
+				int value = bytes[i];
 				// A byte is 0..255, so both nibbles index 0..15. For example, 0xAB gives "ab".
-				chArray2[i * 2] = chArray[num2 >> 4]; // take the high order nybble (4 bits)
-				chArray2[(i * 2) + 1] = chArray[num2 & 0xf]; // take the low order nybble (4 bits)
+				hexChars[i * 2] = hexDigits[value >> 4]; // take the high order nybble (4 bits)
+				hexChars[(i * 2) + 1] = hexDigits[value & 0xf]; // take the low order nybble (4 bits)
 			}
 			// Lowercase hex, two characters per byte; an empty array gives an empty string.
-			return new string(chArray2);
+			return new string(hexChars);
 		}
 
 		/// <summary>
