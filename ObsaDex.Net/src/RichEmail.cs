@@ -58,9 +58,9 @@ namespace ObsaDex.Net
     public class RichEmail : IDisposable
     {
         /// <summary>
-        /// The email seed.
+        /// The placeholder address that To, From and ReplyTo start with.
         /// </summary>
-        const string Emailseed = "fake@email.com";
+        const string PlaceholderAddress = "fake@email.com";
 
         /// <summary>
         /// Initializes a new instance of the RichEmail object.
@@ -78,7 +78,7 @@ namespace ObsaDex.Net
         /// <param name="port">The port the SMTP server is using. If there is no port in the smtpServer parameter, this value will be used. The valid port range is 0-65535</param>
         public RichEmail(string smtpServer, int port)
         {
-            if (port < 0 || port > 65535)
+            if (port < 0 || port > ushort.MaxValue)
             {
                 throw new ArgumentOutOfRangeException("port", string.Format("Port {0} is out of range. The valid port range is 0 to {1}", port, ushort.MaxValue));
             }
@@ -96,7 +96,7 @@ namespace ObsaDex.Net
         /// <param name="useSSL">Whether to use SSL transport when sending email.</param>
         public RichEmail(string smtpServer, int port, string userName, string password, bool useSSL)
         {
-            if (port < 0 || port > 65535)
+            if (port < 0 || port > ushort.MaxValue)
             {
                 throw new ArgumentOutOfRangeException("port", string.Format("Port {0} is out of range. The valid port range is 0 to {1}", port, ushort.MaxValue));
             }
@@ -129,7 +129,7 @@ namespace ObsaDex.Net
         /// </summary>
         public bool UseSSL { get; private set; }
 
-        private RichMailAddress _to = new RichMailAddress(Emailseed);
+        private RichMailAddress _to = new RichMailAddress(PlaceholderAddress);
 
         /// <summary>
         /// Gets or sets the recipient's email address.
@@ -152,7 +152,7 @@ namespace ObsaDex.Net
             }
         }
 
-        private RichMailAddress _from = new RichMailAddress(Emailseed);
+        private RichMailAddress _from = new RichMailAddress(PlaceholderAddress);
 
         /// <summary>
         /// Gets or sets the sender's email address.
@@ -173,7 +173,7 @@ namespace ObsaDex.Net
             }
         }
 
-        private RichMailAddress _replyTo = new RichMailAddress(Emailseed);
+        private RichMailAddress _replyTo = new RichMailAddress(PlaceholderAddress);
 
         /// <summary>
         /// Gets or sets the ReplyTo address. Defaults to the From address if not set or an invalid value.
@@ -317,7 +317,7 @@ namespace ObsaDex.Net
         {
             // The placeholder address that To, From and ReplyTo start with is treated as invalid,
             // so Send can tell an address that was never set from a real one.
-            if (emailAddress == Emailseed)
+            if (emailAddress == PlaceholderAddress)
             {
                 return false;
             }
@@ -391,8 +391,7 @@ namespace ObsaDex.Net
                     // Each path is opened when the Attachment is created; a missing file throws
                     // here, before anything is sent. The attachments are disposed with the message
                     // at the end of the using block.
-                    Attachment a = new Attachment(filePath);
-                    message.Attachments.Add(a);
+                    message.Attachments.Add(new Attachment(filePath));
                 }
 
                 // The plain view is always added; it is empty when Body was never set.
