@@ -356,18 +356,18 @@ namespace ObsaDex.Screencast.Api
 
 			// Stays null when the reply holds neither list, so callers get null rather than an
 			// empty list and must check for it.
-			List<MediaGroupInfo> doc = null;
+			List<MediaGroupInfo> groups = null;
 			// With basic info the reply carries full mediaGroupInfoList entries; otherwise it
 			// falls back to mediaGroupList and fills only MediaGroupId.
 			XmlNode groupInfoListNode = xmlNode.SelectSingleNode("mediaGroupInfoList");
 			if (groupInfoListNode != null)
 			{
-				doc = new List<MediaGroupInfo>();
+				groups = new List<MediaGroupInfo>();
 				foreach (XmlNode node in groupInfoListNode.ChildNodes)
 				{
 					MediaGroupInfo info = new MediaGroupInfo();
 					info.FromXml(node);
-					doc.Add(info);
+					groups.Add(info);
 				}
 			}
 			else
@@ -375,7 +375,7 @@ namespace ObsaDex.Screencast.Api
 				groupInfoListNode = xmlNode.SelectSingleNode("mediaGroupList");
 				if (groupInfoListNode != null)
 				{
-					doc = new List<MediaGroupInfo>();
+					groups = new List<MediaGroupInfo>();
 					foreach (XmlNode node in groupInfoListNode.ChildNodes)
 					{
 						// Only mediaGroupId children become entries; other child nodes, such as
@@ -383,13 +383,13 @@ namespace ObsaDex.Screencast.Api
 						if (node.Name == "mediaGroupId")
 						{
 							MediaGroupInfo info = new MediaGroupInfo(node.InnerText);
-							doc.Add(info);
+							groups.Add(info);
 						}
 					}
 				}
 			}
 
-			return doc;
+			return groups;
 		}
 
 		public static MediaGroupInfo GetInfo(String mediaGroupId, String password, String authCode)

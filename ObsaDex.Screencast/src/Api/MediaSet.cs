@@ -160,10 +160,10 @@ public class MediaSet
 			parameters.Add("replyTo", replyTo);
 			parameters.Add("recipientsCsv", recipientsCsv);
 			parameters.Add("invitationMsg", invitationMsg);
-			XmlNode bNode = MethodCaller.PerformGetCallReturnXml(authCode, "Screencast.MediaSet.SendInvitation", parameters);
+			XmlNode xmlNode = MethodCaller.PerformGetCallReturnXml(authCode, "Screencast.MediaSet.SendInvitation", parameters);
 			// Each child of "SentEmailResults" holds one address that an email was sent to. The
 			// result keeps the service's order and any duplicates.
-			XmlNode emailList = bNode.SelectSingleNode("SentEmailResults");
+			XmlNode emailList = xmlNode.SelectSingleNode("SentEmailResults");
 			List<string> list = new List<string>();
 			foreach(XmlNode node in emailList.ChildNodes)
 			{

@@ -203,8 +203,7 @@ namespace ObsaDex.Screencast.Api
 			string result = MethodCaller.PerformGetCallReturnString( null, "Screencast.Info.Alive", null, "aliveResponse" );
 			// Only the exact response "alive" yields true. Any other text, including a differently
 			// cased one, yields false.
-			bool ret = ( result == "alive" );
-			return ret;
+			return ( result == "alive" );
 		}
 		#endregion
 
@@ -218,8 +217,7 @@ namespace ObsaDex.Screencast.Api
 			string result = MethodCaller.PerformGetCallReturnString( null, "Screencast.Info.Version", null, "version" );
 			// System.Version accepts two to four dot-separated numeric parts. A response such as
 			// "2" or "2.1-beta" makes this constructor throw rather than return.
-			Version ret = new Version( result );
-			return ret;
+			return new Version( result );
 		}
 		#endregion
 

@@ -202,9 +202,9 @@ namespace ObsaDex.Screencast.Api
 				{
 					foreach (XmlNode childNode in node.ChildNodes)
 					{
-						if (!_pendingInvitations.ContainsKey(childNode.Attributes["email"].Value.ToString()))
+						if (!_pendingInvitations.ContainsKey(childNode.Attributes["email"].Value))
 						{
-							_pendingInvitations.Add(childNode.Attributes["email"].Value.ToString(), childNode.Attributes["inviteId"].Value.ToString());
+							_pendingInvitations.Add(childNode.Attributes["email"].Value, childNode.Attributes["inviteId"].Value);
 						}
 					}
 				}
@@ -404,8 +404,8 @@ namespace ObsaDex.Screencast.Api
 			XmlNode xmlResponse = MethodCaller.PerformGetCallReturnXml(authCode, "Screencast.Playlist.GetList", parameters);
 
 			// A reply without "playlistInfoList" makes the loop throw NullReferenceException.
-			XmlNode playlisist = xmlResponse.SelectSingleNode("playlistInfoList");
-			foreach (XmlNode node in playlisist.ChildNodes)
+			XmlNode playlistInfoList = xmlResponse.SelectSingleNode("playlistInfoList");
+			foreach (XmlNode node in playlistInfoList.ChildNodes)
 			{
 				PlaylistInfo info = new PlaylistInfo();
 				info.FromXml(node);

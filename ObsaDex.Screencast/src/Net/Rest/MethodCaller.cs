@@ -47,10 +47,7 @@ namespace ObsaDex.Screencast.Net.Rest
         public static XmlNode PerformGetCallReturnXml(string authCode, string methodName, NameValueCollection parameters)
         {
             // call method, get xml
-            XmlNode xNode = PerformCallReturnXml(RestCallType.Get, authCode, methodName, parameters, null);
-
-            // return value based on value type
-            return xNode;
+            return PerformCallReturnXml(RestCallType.Get, authCode, methodName, parameters, null);
         }
 
         /// <summary>
@@ -307,10 +304,8 @@ namespace ObsaDex.Screencast.Net.Rest
         public static string ParseXmlReturnString(XmlNode xmlNode, string xPath)
         {
             // parse out desired value
-            string xmlPath = xPath;
-
             // just using a BCL method keyed to an XPath location
-            XmlNode node = xmlNode.SelectSingleNode(xmlPath);
+            XmlNode node = xmlNode.SelectSingleNode(xPath);
 
             // A missing node and an empty element are treated the same: both throw
             // XmlValueNotFoundException.
